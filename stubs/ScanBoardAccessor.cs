@@ -32,7 +32,8 @@ namespace ScanBoardAccessor
             PackageResult result = PackageResult.Success;
             foreach (SimulatedEquipment equipment in equipments)
             {
-                if (!equipment.IsConnected)
+                ReceivedWrite write = new ReceivedWrite(package.ScanboardAddr, (byte[])package.DataThree.Clone(), package.Timeout);
+                if (!equipment.IsConnected || equipment.Refuses(write))
                 {
                     result = PackageResult.Failed;
                     continue;
@@ -41,7 +42,7 @@ namespace ScanBoardAccessor
                 {
                     equipment.Memory[package.ScanboardAddr + i] = package.DataThree[i];
                 }
-                equipment.Writes.Add(new ReceivedWrite(package.ScanboardAddr, (byte[])package.DataThree.Clone(), package.Timeout));
+                equipment.Writes.Add(write);
             }
             return result;
         }

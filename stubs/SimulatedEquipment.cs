@@ -1,5 +1,5 @@
 // Stand-in for the hardware, which is not here: a controller on COM/USB with its receiver cards,
-// holding their memory by address and the writes it received, in order.
+// holding their memory by address and the writes it received, in order, and refusing those that Refuses names.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +12,8 @@ namespace SI.ControllerMode.Equipment
         public List<ReceivedWrite> Writes { get; } = new List<ReceivedWrite>();
 
         public bool IsConnected { get; set; } = true;
+
+        public Predicate<ReceivedWrite> Refuses { get; set; } = write => false;
     }
 
     public record ReceivedWrite(int Address, byte[] Data, int Timeout)

@@ -76,6 +76,17 @@ namespace BackUpRestoreAccessor.Tests
             Assert.Equal(expected, second.Writes.Select(write => write.ToString()));
         }
 
+        [Theory]
+        [InlineData("BackupToFactory", "addr=0x10000a8 data=AA timeout=15000", "addr=0x1000095 data=00 timeout=12000")]
+        [InlineData("RestoreFromUser", "addr=0x1000010 data=00 timeout=12000")]
+        public void JobStopsAndAnswersFalseWhenAStepFails(string job, string refused, params string[] expected)
+        {
+            SimulatedEquipment equipment = new SimulatedEquipment() { Refuses = write => write.ToString() == refused };
+
+            Assert.False(Run(job, new List<AbstractEquipment>() { equipment }));
+            Assert.Equal(expected, equipment.Writes.Select(write => write.ToString()));
+        }
+
         [Fact]
         public void JobsAnswerFalseForNoEquipmentOrADisconnectedOne()
         {

@@ -40,6 +40,8 @@ namespace BackUpRestoreAccessor
             package.AfterTimeout = 1000;
             requestRet = SendScanBoardParameters.Instance.Accessor.SendData(package, false, equipments, false, 30000, NormalSingleton<SelectedEquipmentManager>.Instance.IsSingleCardBoardCast);
             LogHelper.WriteLog(new MsgInfo() { Caption = "备份数据到工厂区", Content = string.Format("addr={0}|data={1}|{2}", package.ScanboardAddr, package.DataThree[0], requestRet == PackageResult.Success), ErrLevel = ErrLevel.Debug });
+            if (requestRet != PackageResult.Success)
+                return false;
 
             package.DataThree = new byte[] { 0x04 };
             package.ScanboardAddr = 0x10000a8;
@@ -136,6 +138,8 @@ namespace BackUpRestoreAccessor
             package.AfterTimeout = 1000;
             var requestRet = SendScanBoardParameters.Instance.Accessor.SendData(package, false, equipments, false, 30000, NormalSingleton<SelectedEquipmentManager>.Instance.IsSingleCardBoardCast);
             LogHelper.WriteLog(new MsgInfo() { Caption = "从用户区还原", Content = string.Format("addr={0}|data={1}|{2}", package.ScanboardAddr, package.DataThree[0], requestRet == PackageResult.Success), ErrLevel = ErrLevel.Debug });
+            if (requestRet != PackageResult.Success)
+                return false;
 
             package.DataThree = new byte[] { 0x07 };
             package.ScanboardAddr = 0x1000006;
