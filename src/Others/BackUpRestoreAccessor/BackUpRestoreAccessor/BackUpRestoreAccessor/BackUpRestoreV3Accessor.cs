@@ -170,11 +170,11 @@ namespace BackUpRestoreAccessor
                 return false;
             }
             LogHelper.WriteLog(new MsgInfo() { Caption = "是否支持备份", Content = string.Format("addr={0}|data={1}-{2}|{3}-{4}", package.ScanboardAddr, ret.Data[0], ret.Data[2],
-                        ByteOperation.GetBitsValue(ret.Data[0], ((Byte)(3)), ((Byte)(3))) == 1,
-                        ByteOperation.GetBitsValue(ret.Data[2], ((Byte)(2)), ((Byte)(2))) == 1), ErrLevel = ErrLevel.Debug });
-            if (ByteOperation.GetBitsValue(ret.Data[0], ((Byte)(3)), ((Byte)(3))) == 1)
+                        ByteOperation.GetBitsValue(ret.Data[0], 3, 3) == 1,
+                        ByteOperation.GetBitsValue(ret.Data[2], 2, 2) == 1), ErrLevel = ErrLevel.Debug });
+            if (ByteOperation.GetBitsValue(ret.Data[0], 3, 3) == 1)
                 return true;
-            if (ByteOperation.GetBitsValue(ret.Data[2], ((Byte)(2)), ((Byte)(2))) == 1)
+            if (ByteOperation.GetBitsValue(ret.Data[2], 2, 2) == 1)
                 return true;
             return false;
         }
