@@ -36,7 +36,7 @@ namespace BackUpRestoreAccessor
 
             package.DataThree = new byte[] { 0xaa };
             package.ScanboardAddr = 0x10000a8;
-            package.Timeout = SendScanBoardParameters.Instance.Param.GetCalibrationSolidTime(CommonConstValue.Instance.ReceiverCardInstance); ;
+            package.Timeout = SendScanBoardParameters.Instance.Param.GetCalibrationSolidTime(CommonConstValue.Instance.ReceiverCardInstance);
             package.AfterTimeout = 1000;
             requestRet = SendScanBoardParameters.Instance.Accessor.SendData(package, false, equipments, false, 30000, NormalSingleton<SelectedEquipmentManager>.Instance.IsSingleCardBoardCast);
             LogHelper.WriteLog(new MsgInfo() { Caption = "备份数据到工厂区", Content = string.Format("addr={0}|data={1}|{2}", package.ScanboardAddr, package.DataThree[0], requestRet == PackageResult.Success), ErrLevel = ErrLevel.Debug });
@@ -45,7 +45,7 @@ namespace BackUpRestoreAccessor
 
             package.DataThree = new byte[] { 0x04 };
             package.ScanboardAddr = 0x10000a8;
-            package.Timeout = SendScanBoardParameters.Instance.Param.GetCalibrationSolidTime(CommonConstValue.Instance.ReceiverCardInstance); ;
+            package.Timeout = SendScanBoardParameters.Instance.Param.GetCalibrationSolidTime(CommonConstValue.Instance.ReceiverCardInstance);
             package.AfterTimeout = 1000;
             requestRet = SendScanBoardParameters.Instance.Accessor.SendData(package, false, equipments, false, 30000, NormalSingleton<SelectedEquipmentManager>.Instance.IsSingleCardBoardCast);
             LogHelper.WriteLog(new MsgInfo() { Caption = "备份数据到工厂区", Content = string.Format("addr={0}|data={1}|{2}", package.ScanboardAddr, package.DataThree[0], requestRet == PackageResult.Success), ErrLevel = ErrLevel.Debug });
@@ -83,7 +83,7 @@ namespace BackUpRestoreAccessor
             package.DataThree = new byte[] { 0x00 };
             package.ScanboardAddr = 0x10000a8;
             package.AfterTimeout = 1000;
-            package.Timeout = SendScanBoardParameters.Instance.Param.GetCalibrationSolidTime(CommonConstValue.Instance.ReceiverCardInstance); ;
+            package.Timeout = SendScanBoardParameters.Instance.Param.GetCalibrationSolidTime(CommonConstValue.Instance.ReceiverCardInstance);
             requestRet = SendScanBoardParameters.Instance.Accessor.SendData(package, false, equipments, false, 30000, NormalSingleton<SelectedEquipmentManager>.Instance.IsSingleCardBoardCast);
             LogHelper.WriteLog(new MsgInfo() { Caption = "备份数据到应用区", Content = string.Format("addr={0}|data={1}|{2}", package.ScanboardAddr, package.DataThree[0], requestRet == PackageResult.Success), ErrLevel = ErrLevel.Debug });
             if (requestRet != PackageResult.Success)
